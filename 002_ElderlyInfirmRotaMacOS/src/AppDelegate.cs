@@ -37,7 +37,7 @@ namespace ElderlyInfirmRota.MacOS
             window.TabbingMode = NSWindowTabbingMode.Disallowed;
 
             // Get the theme and apply it to the window
-            var theme = (OSAppTheme)Xamarin.Essentials.Preferences.Get(nameof(Preferences.AppTheme), (int)OSAppTheme.Unspecified);
+            var theme = (OSAppTheme)Xamarin.Essentials.Preferences.Get(Defaults.PrefAppTheme, (int)OSAppTheme.Unspecified);
 
             // Any stored value other than Dark or Light, including the Unspecified default, leaves
             // Appearance null so the window follows the system setting.
@@ -154,7 +154,7 @@ namespace ElderlyInfirmRota.MacOS
             window.Appearance = appearance;
             Xamarin.Forms.Application.Current.UserAppTheme = theme;
             // Stored as an int under the same key the constructor reads at the next launch.
-            Xamarin.Essentials.Preferences.Set(nameof(Preferences.AppTheme), (int)theme);
+            Xamarin.Essentials.Preferences.Set(Defaults.PrefAppTheme, (int)theme);
         }
 
         [Export("validateMenuItem:")]

@@ -1,5 +1,7 @@
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(ElderlyInfirmRota.MacOS.ApplePrintService))]
+
 namespace ElderlyInfirmRota.MacOS
 {
     public class ApplePrintService : IPrintService

@@ -10,7 +10,6 @@ namespace ElderlyInfirmRota.Pages
     {
         #region Components
 #pragma warning disable CS8618 // Non-nullable field is uninitialized. Consider declaring as nullable.
-        private IPageModelDependencies DependencyContainer { get; set; }
         private ElderlyInfirmPage MainPage;
 
         // User can view, add, amend or remover Eldery and Infirm
@@ -59,23 +58,6 @@ namespace ElderlyInfirmRota.Pages
         public Button InstallStyleButton;
 #pragma warning restore CS8618 // Non-nullable field is uninitialized. Consider declaring as nullable.
         #endregion
-
-        public ElderlyInfirmPage(IPageModelDependencies dependencies)
-        {
-            // Must run first, because it creates ScheduleWebView and every other control that the
-            // lines below use.
-            InitializeComponent();
-            DependencyContainer = dependencies;
-            // Set after the controls exist, so each SetBinding made in InitializeComponent
-            // resolves against this page model.
-            BindingContext = DependencyContainer.PageModel;
-
-            // Initialize the WebView with a blank HTML page
-            ScheduleWebView.Source = new HtmlWebViewSource
-            {
-                Html = HTMLString.GetStandardHTML(null, null, null),
-            };
-        }
 
         /// <summary>
         /// Builds the page in code. The grid has two columns sized 2:3. The elders, publishers and
@@ -153,7 +135,7 @@ namespace ElderlyInfirmRota.Pages
             {
                 HasUnevenRows = true,
                 HorizontalOptions = LayoutOptions.StartAndExpand,
-                ItemTemplate = new DataTemplate(LoadElderTemplate),
+                ItemTemplate = LoadDataTemplate(TapGestureRecognizer_ElderList_Single),
             };
             ListElders.ItemSelected += ListElders_ItemSelected;
             ListElders.SetBinding(ListView.ItemsSourceProperty, "EldersCollection");
@@ -213,7 +195,7 @@ namespace ElderlyInfirmRota.Pages
             {
                 HasUnevenRows = true,
                 VerticalOptions = LayoutOptions.StartAndExpand,
-                ItemTemplate = new DataTemplate(LoadPublisherTemplate),
+                ItemTemplate = LoadDataTemplate(TapGestureRecognizer_PublisherList_Single),
             };
             ListPublishers.ItemSelected += ListPublishers_ItemSelected;
             ListPublishers.SetBinding(ListView.ItemsSourceProperty, "PublishersCollection");

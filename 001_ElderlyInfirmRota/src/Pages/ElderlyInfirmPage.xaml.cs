@@ -9,6 +9,7 @@ using Xamarin.Forms.Xaml;
 
 namespace ElderlyInfirmRota.Pages
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ElderlyInfirmPage : ContentPage
     {
         private bool _editingElderMode;
@@ -27,6 +28,20 @@ namespace ElderlyInfirmRota.Pages
             DeleteElderButton.IsEnabled = false;
             EditPublisherButton.IsEnabled = false;
             DeletePublisherButton.IsEnabled = false;
+            ScheduleWebView.Navigating += (s, e) =>
+            {
+                // Every link tapped in the schedule is cancelled here so the view keeps the
+                // generated schedule; the URL opens externally instead.
+                e.Cancel = true;
+                try
+                {
+                    Launcher.OpenAsync(e.Url);
+                }
+                catch (System.Exception ex)
+                {
+                    // An unexpected error occurred. No browser may be installed on the device.
+                }
+            };
         }
 
         async void InstallStyleButton_Clicked(System.Object sender, System.EventArgs e)
@@ -108,7 +123,7 @@ namespace ElderlyInfirmRota.Pages
         async void DeleteElderButton_Clicked(System.Object sender, System.EventArgs e)
         {
             if (await DisplayAlert(AppResources.DeleteElderTitle,
-                       AppResources.AreYouSureString,
+                       String.Format(AppResources.AreYouSureString, SelectedElderEntry.Text),
                        AppResources.YesButton,
                        AppResources.NoButton))
             {
@@ -277,7 +292,7 @@ namespace ElderlyInfirmRota.Pages
         async void DeletePublisherButton_Clicked(System.Object sender, System.EventArgs e)
         {
             if (await DisplayAlert(AppResources.DeletePublisherTitle,
-                       AppResources.AreYouSureString,
+                       String.Format(AppResources.AreYouSureString, SelectedPublisherEntry.Text),
                        AppResources.YesButton,
                        AppResources.NoButton))
             {

@@ -10,16 +10,17 @@ namespace ElderlyInfirmRota.Pages
         /// <summary>
         /// Create the delegate for the DataTemplate
         /// </summary>
+        /// <param name="tapped">The list's handler of a single tap on a row</param>
         /// <returns></returns>
-        DataTemplate LoadDataTemplate() => new DataTemplate(() =>
+        DataTemplate LoadDataTemplate(System.EventHandler tapped) => new DataTemplate(() =>
         {
             // Each call builds a fresh cell, so every row gets its own tap recognizer and label.
             var cell = new ViewCell();
             var stript = new TapGestureRecognizer {
                 NumberOfTapsRequired = 1
             };
-            // A single tap on the row is routed to the publisher list handler.
-            stript.Tapped += TapGestureRecognizer_PublisherList_Single;
+            // A single tap on the row is routed to the list's handler.
+            stript.Tapped += tapped;
 
             var stack = new StackLayout
             {
