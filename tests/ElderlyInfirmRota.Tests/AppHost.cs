@@ -99,37 +99,30 @@ namespace ElderlyInfirmRota.Tests
         }
 
         /// <summary>
-        /// Reads the rota page: per elder, its rows of month cell, publisher and week cells.
+        /// Reads the rota page: a row per table row, the elder's name first, then the cells.
         /// </summary>
-        public static List<(string Elder, List<string[]> Rows)> ReadRota(string html)
+        public static List<string[]> ReadRota(string html)
         {
             var settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore };
             var page = XDocument.Load(XmlReader.Create(new StringReader(html.Replace("&nbsp;", "&#160;")), settings));
-            var rota = new List<(string, List<string[]>)>();
-            foreach (var elder in page.Descendants().Where(e => (string)e.Attribute("class") == "ElderText"))
-            {
-                var table = elder.ElementsAfterSelf().First();
-                var rows = table.Elements().Where(e => e.Name.LocalName == "tr")
-                    .Select(tr => tr.Elements().Select(td => td.Value.Trim()).ToArray())
-                    .ToList();
-                rota.Add((elder.Value, rows));
-            }
-            return rota;
+            return page.Descendants().Where(e => (string)e.Attribute("class") == "ElderText")
+                .SelectMany(elder => elder.ElementsAfterSelf().First().Elements().Where(e => e.Name.LocalName == "tr")
+                    .Select(tr => new[] { elder.Value }.Concat(tr.Elements().Select(td => td.Value.Trim())).ToArray()))
+                .ToList();
         }
 
         /// <summary>
         /// The rota that the settings should give, worked out from today's date: per elder, per
         /// month the labels row, then a row per visit with the Mondays of the month.
         /// </summary>
-        public static List<(string Elder, List<string[]> Rows)> ExpectedRota(string[] elders, string[] publishers,
+        public static List<string[]> ExpectedRota(string[] elders, string[] publishers,
             int startingPublisher, int startingMonth, int months, int visits)
         {
             var labels = new[] { "Month", "Name", "Week 1", "Week 2", "Week 3", "Week 4", "Week 5" };
-            var rota = new List<(string, List<string[]>)>();
+            var rota = new List<string[]>();
             var start = startingPublisher;
             foreach (var elder in elders)
             {
-                var rows = new List<string[]>();
                 for (int i = 0; i < months; i++)
                 {
                     var first = new DateTime(DateTime.Now.Year, 1, 1).AddMonths(startingMonth + i);
@@ -138,15 +131,14 @@ namespace ElderlyInfirmRota.Tests
                         .Where(date => date.DayOfWeek == DayOfWeek.Monday)
                         .Select(date => date.Day.ToString());
                     var weeks = mondays.Concat(Enumerable.Repeat("", 5)).Take(5);
-                    rows.Add(labels);
+                    rota.Add(new[] { elder }.Concat(labels).ToArray());
                     for (int j = 0; j < visits; j++)
                     {
                         var month = j == 0 ? first.ToString("MMMM") : "";
                         var publisher = publishers[(start + i * visits + j) % publishers.Length];
-                        rows.Add(new[] { month, publisher }.Concat(weeks).ToArray());
+                        rota.Add(new[] { elder, month, publisher }.Concat(weeks).ToArray());
                     }
                 }
-                rota.Add((elder, rows));
                 start += months * visits;
             }
             return rota;
