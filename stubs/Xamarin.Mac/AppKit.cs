@@ -98,12 +98,8 @@ namespace AppKit
     {
         public NSWindow(CGRect contentRect, NSWindowStyle aStyle, NSBackingStore bufferingType, bool deferCreation)
         {
-            Frame = contentRect;
-            StyleMask = aStyle;
         }
 
-        public CGRect Frame { get; }
-        public NSWindowStyle StyleMask { get; }
         public string Title { get; set; }
         public NSWindowTitleVisibility TitleVisibility { get; set; }
         public CGSize MinSize { get; set; }
