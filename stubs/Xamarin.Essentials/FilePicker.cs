@@ -66,11 +66,11 @@ namespace Xamarin.Essentials
         public static Task<IEnumerable<FileResult>> PickMultipleAsync(PickOptions options = null)
         {
             Console.WriteLine(options?.PickerTitle);
+            var types = options?.FileTypes?.Value;
             var picked = new List<FileResult>();
             string line;
             while (!string.IsNullOrEmpty(line = Console.ReadLine()))
             {
-                var types = options?.FileTypes?.Value;
                 if (File.Exists(line) && (types == null || types.Contains(Path.GetExtension(line).TrimStart('.'))))
                 {
                     picked.Add(new FileResult(Path.GetFullPath(line)));
