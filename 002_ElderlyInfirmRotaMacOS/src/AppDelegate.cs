@@ -65,7 +65,7 @@ namespace ElderlyInfirmRota.MacOS
         static public string GetExecutingDirectoryName()
         {
             var location = new Uri(Assembly.GetEntryAssembly().GetName().CodeBase);
-            return new FileInfo(location.AbsolutePath).Directory.FullName;
+            return new FileInfo(location.LocalPath).Directory.FullName;
         }
 
         /// <summary>
