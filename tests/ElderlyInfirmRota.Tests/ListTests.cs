@@ -3,6 +3,7 @@ using System.IO;
 using System.Xml.Linq;
 using System.Linq;
 using ElderlyInfirmRota.Models;
+using ElderlyInfirmRota.PageModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xunit;
@@ -80,6 +81,22 @@ namespace ElderlyInfirmRota.Tests
             alerts = AppHost.AnswerAlerts(this, true);
             AppHost.Click(delete);
             Assert.Equal(new[] { "Abe", "Bob" }, names);
+
+            // Apply of a name already listed selects it: Edit then replaces that name, not the
+            // one selected before, and Cancel after Edit puts it back.
+            list.SelectedItem = "Abe";
+            AppHost.AddName(add, entry, apply, "Bob");
+            AppHost.Click(edit);
+            entry.Text = "Bea";
+            AppHost.Click(apply);
+            Assert.Equal(new[] { "Abe", "Bea" }, names);
+            AppHost.Click(edit);
+            entry.Text = "Abe";
+            AppHost.Click(apply);
+            AppHost.Click(edit);
+            AppHost.Click(cancel);
+            Assert.Equal("Abe", entry.Text);
+            Assert.Equal(new[] { "Abe" }, names);
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
         }
 
@@ -122,7 +139,7 @@ namespace ElderlyInfirmRota.Tests
         }
 
         [Fact]
-        public void ReadDatabaseGivesNullForAMissingOrBrokenFile()
+        public void ReadDatabaseGivesNullForAMissingOrBrokenFileAndTheAppStartsEmpty()
         {
             AppHost.Start();
             var broken = Path.Combine(AppHost.Home, "broken.xml");
@@ -130,6 +147,16 @@ namespace ElderlyInfirmRota.Tests
 
             Assert.Null(AppHost.Model.ReadDatabase<ElderlyInfirmRotaDataModal>(Path.Combine(AppHost.Home, "missing.xml")));
             Assert.Null(AppHost.Model.ReadDatabase<ElderlyInfirmRotaDataModal>(broken));
+
+            // A broken data file, or none where nothing installs it, starts with empty lists that save.
+            File.WriteAllText(AppHost.DataFile, "<ElderlyInfirmRotaData>");
+            AppHost.Restart();
+            Assert.Empty(AppHost.Model.EldersCollection);
+            AppHost.AddNames(new[] { "Ann" }, new string[0]);
+            AppHost.Click(AppHost.Page.UpdateButton);
+            Assert.Contains("<Elder>Ann</Elder>", File.ReadAllText(AppHost.DataFile));
+            File.Delete(AppHost.DataFile);
+            Assert.Empty(new ElderlyInfirmPageModel().PublishersCollection);
         }
     }
 }

@@ -67,6 +67,13 @@ namespace ElderlyInfirmRota.Tests
             Assert.Contains("Ann", File.ReadAllText(AppHost.DataFile));
             Assert.Contains("Ann", AppHost.Model.HtmlSource.Html);
             Assert.False(AppHost.Page.UpdateButton.IsEnabled);
+
+            // With an elder and no publishers left, Save & Update still saves, and a new start works.
+            AppHost.Model.DeletePublisherCommand.Execute("Al");
+            AppHost.Click(AppHost.Page.UpdateButton);
+            Assert.DoesNotContain("<Publisher>", File.ReadAllText(AppHost.DataFile));
+            AppHost.Restart();
+            Assert.Equal(new[] { "Ann" }, AppHost.Model.EldersCollection);
         }
 
         [Fact]

@@ -10,11 +10,11 @@ namespace ElderlyInfirmRota.Models
     public class ElderlyInfirmRotaDataModal
     {
         /// <summary>
-        /// Both lists start as null and are only set through the properties or deserialization, so
-        /// every Add, Edit, Remove and Sort call needs them assigned first.
+        /// Both lists start empty, and are replaced through the properties or filled by
+        /// deserialization.
         /// </summary>
-        private List<string> _listelders;
-        private List<string> _listpublishers;
+        private List<string> _listelders = new List<string>();
+        private List<string> _listpublishers = new List<string>();
 
         /// <summary>
         /// The element and item names form the saved file layout; changing them leaves older files

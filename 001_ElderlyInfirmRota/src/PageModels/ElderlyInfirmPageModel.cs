@@ -219,8 +219,8 @@ namespace ElderlyInfirmRota.PageModels
         public ElderlyInfirmPageModel() : base()
         {
 
-            // loadd the database
-            _modelData = ReadDatabase<ElderlyInfirmRotaDataModal>(_modelDataFilePath);
+            // loadd the database; a missing or unreadable file starts with empty lists
+            _modelData = ReadDatabase<ElderlyInfirmRotaDataModal>(_modelDataFilePath) ?? new ElderlyInfirmRotaDataModal();
 
             // The copies are wired back to the data by the change handlers below, so edits made
             // through these collections reach the saved data.
@@ -389,7 +389,7 @@ namespace ElderlyInfirmRota.PageModels
                 {
                     // Inserts before the first entry that sorts after the new name, which keeps
                     // the list in order. For example, "Bob" goes between "Ann" and "Cy".
-                    if (String.Compare(elder, EldersCollection[i]) == -1)
+                    if (String.Compare(elder, EldersCollection[i]) < 0)
                     {
                         EldersCollection.Insert(i, elder);
                         SelectedElder = elder;
@@ -397,10 +397,11 @@ namespace ElderlyInfirmRota.PageModels
                     }
                 }
                 EldersCollection.Add(elder);
-                SelectedElder = elder;
             }
+            SelectedElder = elder;
 
-            // Also returns true when the name is already present; nothing is added then.
+            // Also returns true when the name is already present; nothing is added then, and the
+            // name is selected, so a later Edit acts on it.
             return true;
         }
 
@@ -437,7 +438,7 @@ namespace ElderlyInfirmRota.PageModels
             {
                 for (int i = 0; i < PublishersCollection.Count; i++)
                 {
-                    if (String.Compare(publisher, PublishersCollection[i]) == -1)
+                    if (String.Compare(publisher, PublishersCollection[i]) < 0)
                     {
                         PublishersCollection.Insert(i, publisher);
                         SelectedPublisher = publisher;
@@ -445,8 +446,8 @@ namespace ElderlyInfirmRota.PageModels
                     }
                 }
                 PublishersCollection.Add(publisher);
-                SelectedPublisher = publisher;
             }
+            SelectedPublisher = publisher;
 
             return true;
         }
@@ -510,6 +511,12 @@ namespace ElderlyInfirmRota.PageModels
             monthList.AddRange(Enumerable.Range(startingMonth,12-startingMonth));
             monthList.AddRange(Enumerable.Range(0, startingMonth));
 
+            // Elders can't be given visits until there are publishers to rotate, so the page is
+            // left as it was.
+            if (EldersCollection.Count > 0 && PublishersCollection.Count == 0)
+            {
+                return;
+            }
 
             // On macOS, the XML data plus the XSL transform build the page. The temporary source
             // file is deleted afterwards.
@@ -642,12 +649,12 @@ namespace ElderlyInfirmRota.PageModels
                 htmlSB.AppendLine(@"</table>");
 
                 // Moves the next elder on by publishers-per-month times months. For example, with
-                // 2 per month over 3 months the next elder starts 6 places later. Any overflow
-                // resets to 0 instead of wrapping.
+                // 2 per month over 3 months the next elder starts 6 places later, wrapping round
+                // the publishers.
                 startingPublisher = startingPublisher + ((numberOfPublishers+1) * (numberOfMonths+1));
                 if (startingPublisher > publisherCount)
                 {
-                    startingPublisher = 0;
+                    startingPublisher %= publisherCount + 1;
                 }
             }
             htmlSB.AppendLine("</body>");
@@ -782,7 +789,7 @@ namespace ElderlyInfirmRota.PageModels
                     startingPublisher = startingPublisher + ((numberOfPublishers + 1) * (numberOfMonths + 1));
                     if (startingPublisher > publisherCount)
                     {
-                        startingPublisher = 0;
+                        startingPublisher %= publisherCount + 1;
                     }
                 }
                 // </ScheduleData>
