@@ -5,11 +5,9 @@ using System.IO;
 using System.Collections.Generic;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace ElderlyInfirmRota.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ElderlyInfirmPage : ContentPage
     {
         private bool _editingElderMode;

@@ -3,9 +3,7 @@ namespace ElderlyInfirmRota.Pages
     using ElderlyInfirmRota.PageModels;
     using ElderlyInfirmRota.Resx;
     using Xamarin.Forms;
-    using Xamarin.Forms.Xaml;
 
-    [XamlFilePath("Pages/ElderlyInfirmPage.xaml")]
     public partial class ElderlyInfirmPage : ContentPage
     {
         #region Components
