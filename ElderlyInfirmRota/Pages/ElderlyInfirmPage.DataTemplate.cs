@@ -16,17 +16,17 @@ namespace ElderlyInfirmRota.Pages
         {
             // Each call builds a fresh cell, so every row gets its own tap recognizer and label.
             var cell = new ViewCell();
-            var stript = new TapGestureRecognizer {
+            var tapRecognizer = new TapGestureRecognizer {
                 NumberOfTapsRequired = 1
             };
             // A single tap on the row is routed to the list's handler.
-            stript.Tapped += tapped;
+            tapRecognizer.Tapped += tapped;
 
             var stack = new StackLayout
             {
                 Padding = new Thickness(2),
                 GestureRecognizers = {
-                    stript
+                    tapRecognizer
                 }
             };
             var label = new Label()
@@ -44,7 +44,7 @@ namespace ElderlyInfirmRota.Pages
                             // label's default padding.
                             Platform = new List<string>()
                             {
-                                "iOS"
+                                Device.iOS
                             },
                             Value = new Thickness(0, 5, 0, 4)
                         }
