@@ -77,17 +77,17 @@ namespace ElderlyInfirmRota.MacOS
             // Get the Library path
             var libraryPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             libraryPath = Path.Combine(libraryPath, "Library");
-            string appDataPath = Path.Combine(libraryPath, "ElderlyAndInfirmRota");
+            string appDataPath = Path.Combine(libraryPath, Defaults.AppDirectoryName);
             if (!Directory.Exists(appDataPath))
                 Directory.CreateDirectory(appDataPath);
-            string appStylesPath = Path.Combine(appDataPath, "Styles");
+            string appStylesPath = Path.Combine(appDataPath, Defaults.StylesDirectoryName);
             if (!Directory.Exists(appStylesPath))
                 Directory.CreateDirectory(appStylesPath);
 
             // Install all our required files
-            InstallFile(appDataPath, "ElderlyInfirmRotaData.xml", "ElderlyInfirmRotaData", "xml", false);
-            InstallFile(appStylesPath, "ElderlyInfirm-Schedule-v1.css", "ElderlyInfirm-Schedule-v1", "css");
-            InstallFile(appStylesPath, "ElderlyInfirm-Schedule-v1.xsl", "ElderlyInfirm-Schedule-v1", "xsl");
+            InstallFile(appDataPath, Defaults.ElderlyInfirmDatabaseFileName, Defaults.ElderlyInfirmDatabaseFileTitle, "xml", false);
+            InstallFile(appStylesPath, Defaults.ElderlyInfirmStylesheetFileName, Defaults.ElderlyInfirmStylesheetFileTitle, "css");
+            InstallFile(appStylesPath, Defaults.ElderlyInfirmTemplateFileName, Defaults.ElderlyInfirmTemplateFileTitle, "xsl");
         }
 
         /// <summary>
@@ -137,13 +137,13 @@ namespace ElderlyInfirmRota.MacOS
             // null appearance and Unspecified, meaning follow the system.
             switch((long)item.Tag)
             {
-                case 1001:
+                case Defaults.TagMenuItemAppearanceLight:
                     // Light
                     appearance = NSAppearance.GetAppearance(NSAppearance.NameAqua);
                     theme = OSAppTheme.Light;
                     break;
 
-                case 1002:
+                case Defaults.TagMenuItemAppearanceDark:
                     // Dark
                     appearance = NSAppearance.GetAppearance(NSAppearance.NameDarkAqua);
                     theme = OSAppTheme.Dark;
@@ -164,20 +164,20 @@ namespace ElderlyInfirmRota.MacOS
             // 1000 Unspecified, 1001 Light, 1002 Dark.
             switch ((long)menuItem.Tag)
             {
-                case 1000:
+                case Defaults.TagMenuItemAppearanceAuto:
                     if (App.Current.UserAppTheme == OSAppTheme.Unspecified)
                         menuItem.State = NSCellStateValue.On;
                     else
                         menuItem.State = NSCellStateValue.Off;
                     break;
 
-                case 1001:
+                case Defaults.TagMenuItemAppearanceLight:
                     if (App.Current.UserAppTheme == OSAppTheme.Light)
                         menuItem.State = NSCellStateValue.On;
                     else
                         menuItem.State = NSCellStateValue.Off;
                     break;
-                case 1002:
+                case Defaults.TagMenuItemAppearanceDark:
                     if (App.Current.UserAppTheme == OSAppTheme.Dark)
                         menuItem.State = NSCellStateValue.On;
                     else

@@ -34,12 +34,12 @@ namespace ElderlyInfirmRota.PageModels
         {
             // All app files live under "Library" inside the user's documents folder.
             string myDocuments = System.IO.Path.Combine(System.Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Library");
-            _rootPath = System.IO.Path.Combine(myDocuments, "ElderlyAndInfirmRota");
+            _rootPath = System.IO.Path.Combine(myDocuments, Defaults.AppDirectoryName);
             // The styles folder must exist before the rota page model is built, because it lists
             // this folder in its constructor.
-            _stylesPath = System.IO.Path.Combine(_rootPath,"Styles");
+            _stylesPath = System.IO.Path.Combine(_rootPath, Defaults.StylesDirectoryName);
             // The XML file that holds the elder and publisher lists.
-            _modelDataFilePath = System.IO.Path.Combine(_rootPath, "ElderlyInfirmRotaData.xml");
+            _modelDataFilePath = System.IO.Path.Combine(_rootPath, Defaults.ElderlyInfirmDatabaseFileName);
         }
         #endregion
 

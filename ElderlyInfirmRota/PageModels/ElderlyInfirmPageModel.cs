@@ -110,11 +110,11 @@ namespace ElderlyInfirmRota.PageModels
             {
                 // Settings are read from Preferences on every get, so they persist across launches
                 // without being held in fields.
-                return Preferences.Get("StartingMonth", 0);
+                return Preferences.Get(Defaults.PrefStartingMonth, 0);
             }
             set
             {
-                Preferences.Set("StartingMonth", value);
+                Preferences.Set(Defaults.PrefStartingMonth, value);
                 MakeDirty();
             }
         }
@@ -122,11 +122,11 @@ namespace ElderlyInfirmRota.PageModels
         {
             get
             {
-                return Preferences.Get("StartingPublisher", 0);
+                return Preferences.Get(Defaults.PrefStartingPublisher, 0);
             }
             set
             {
-                Preferences.Set("StartingPublisher", value);
+                Preferences.Set(Defaults.PrefStartingPublisher, value);
                 MakeDirty();
             }
         }
@@ -135,11 +135,11 @@ namespace ElderlyInfirmRota.PageModels
             get
             {
                 // Default style sheet name, used until the user chooses another.
-                return Preferences.Get("StyleSheet", "ElderlyInfirm-Schedule-v1.css");
+                return Preferences.Get(Defaults.PrefStyleSheet, Defaults.ElderlyInfirmStylesheetFileName);
             }
             set
             {
-                Preferences.Set("StyleSheet", value);
+                Preferences.Set(Defaults.PrefStyleSheet, value);
                 MakeDirty();
             }
         }
@@ -148,11 +148,11 @@ namespace ElderlyInfirmRota.PageModels
             get
             {
                 // Used as a count less one: 0 means one month is generated.
-                return Preferences.Get("NumberMonths", 0);
+                return Preferences.Get(Defaults.PrefNumberMonths, 0);
             }
             set
             {
-                Preferences.Set("NumberMonths", value);
+                Preferences.Set(Defaults.PrefNumberMonths, value);
                 MakeDirty();
             }
         }
@@ -161,11 +161,11 @@ namespace ElderlyInfirmRota.PageModels
             get
             {
                 // Used as a count less one: 0 means one publisher per month.
-                return Preferences.Get("NumberPublishers", 0);
+                return Preferences.Get(Defaults.PrefNumberPublishers, 0);
             }
             set
             {
-                Preferences.Set("NumberPublishers", value);
+                Preferences.Set(Defaults.PrefNumberPublishers, value);
                 MakeDirty();
             }
         }
@@ -258,7 +258,7 @@ namespace ElderlyInfirmRota.PageModels
             String fileExtention = @"*.css";
             // On macOS the page is built through XSL transforms, so it lists .xsl files instead of
             // .css.
-            if (Device.RuntimePlatform == "macOS")
+            if (Device.RuntimePlatform == Device.macOS)
             {
                 fileExtention = @"*.xsl";
             }
@@ -520,7 +520,7 @@ namespace ElderlyInfirmRota.PageModels
 
             // On macOS, the XML data plus the XSL transform build the page. The temporary source
             // file is deleted afterwards.
-            if (Device.RuntimePlatform == "macOS")
+            if (Device.RuntimePlatform == Device.macOS)
             {
                 String xslPath = Path.Combine(StylesPath, SelectedStylesheet + ".xsl");
                 String cssPath = Path.Combine(StylesPath, SelectedStylesheet + ".css");
