@@ -552,9 +552,7 @@ namespace ElderlyInfirmRota.PageModels
             htmlSB.AppendLine(@"<html dir=""ltr"" xmlns=""http://www.w3.org/1999/xhtml"">");
             htmlSB.AppendLine("<head>");
             htmlSB.AppendLine(@"<meta content=""text/html; charset=utf-8"" http-equiv=""Content-Type"" />");
-#pragma warning disable MSB3881 // resource consistency
             htmlSB.AppendLine(@"<title>Report</title>");
-#pragma warning restore MSB3881 // resource consistency
             htmlSB.AppendLine(@"<style type=""text/css"">");
             var styles = File.ReadAllLines(csspath);
             // The CSS is inlined so the page does not need a base URL to find it.
@@ -804,13 +802,10 @@ namespace ElderlyInfirmRota.PageModels
         /// using the XSL stylesheet.
         /// </summary>
         /// <returns></returns>
-        private String TransformXMLtoHTML(string xml, string xsl)
+        private String TransformXMLtoHTML(string xmlPath, string xslPath)
         {
             try
             {
-                string xmlPath = xml;
-                string xslPath = xsl;
-
                 // Any load or transform failure makes this method return an empty page.
                 XPathDocument xmlDoc = new XPathDocument(xmlPath);
                 XslCompiledTransform xslTransformer = new XslCompiledTransform();
@@ -819,7 +814,6 @@ namespace ElderlyInfirmRota.PageModels
                 StringWriter sw = new StringWriter();
                 xslTransformer.Transform(xmlDoc, null, sw);
 
-                var res = sw.ToString();
                 sw.Close();
                 return sw.ToString();
             }
