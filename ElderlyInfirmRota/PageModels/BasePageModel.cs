@@ -33,8 +33,8 @@ namespace ElderlyInfirmRota.PageModels
         protected BasePageModel()
         {
             // All app files live under "Library" inside the user's documents folder.
-            string myDocuments = System.IO.Path.Combine(System.Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Library");
-            _rootPath = System.IO.Path.Combine(myDocuments, Defaults.AppDirectoryName);
+            string libraryPath = System.IO.Path.Combine(System.Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Library");
+            _rootPath = System.IO.Path.Combine(libraryPath, Defaults.AppDirectoryName);
             // The styles folder must exist before the rota page model is built, because it lists
             // this folder in its constructor.
             _stylesPath = System.IO.Path.Combine(_rootPath, Defaults.StylesDirectoryName);
